@@ -5,6 +5,8 @@ using UnityEngine;
 /// is chosen by areaType, not by the class, so both AreaType branches live here.
 /// </summary>
 public class EnemyWithBazzuka : Enemy {
+
+    private Component[] ar, at;
 	private Area area;
 	private FPS player;
 	public GameObject weapon;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class RocketLauncher : MonoBehaviour
 {
 
-	private LauncherMissile script;
+	private RocketLauncherMissile script;
 
 	public Transform Prefab_Missile;
 	

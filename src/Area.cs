@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Area : MonoBehaviour
+{
+	public enum AreaType
+	{
+		EnemyWithGun,
+		EnemyWithBazzuka
+	}
+}
