@@ -364,7 +364,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The host program's part: it resets the scene, runs frames and plays the user's mouse.
+	/// The host program's part: it resets the scene, runs frames and plays the user's mouse. What
+	/// the scripts print or draw goes to Log.
 	/// A frame: due Awake and Start, FixedUpdate and physics, Update, coroutines, OnGUI, due Destroys.
 	/// </summary>
 	public static class Host
@@ -456,7 +457,6 @@ namespace UnityEngine
 
 		internal static void Print (string line)
 		{
-			Console.WriteLine (line);
 			Log.Add (line);
 		}
 
