@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Counts time while started. Toggle is true once for each full duration that has passed;
-/// StartTimer keeps what has elapsed and only reset clears it.
+/// Counts time while started. Toggle is true once for each full duration that has passed while it
+/// runs; StartTimer keeps what has elapsed and only reset clears it.
 /// </summary>
 public class Timer : MonoBehaviour
 {
@@ -32,7 +32,7 @@ public class Timer : MonoBehaviour
 
 	public bool Toggle ()
 	{
-		if (elapsed < duration) {
+		if (!running || elapsed < duration) {
 			return false;
 		}
 		elapsed -= duration;
