@@ -95,7 +95,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void HitOrPausedArmedEnemyDoesNotFire ()
+	public void ArmedEnemyHoldsFireWhenHitPausedOrTheGameIsOver ()
 	{
 		Level level = Play.Start ();
 		level.fps.health = 100;
@@ -111,6 +111,14 @@ public class RuleTests
 		Host.Run (20);
 		Assert.Equal (100, level.fps.health);
 		Assert.True (level.rocketEnemy.enemyWeapon == null);
+		// the player's last health ends the game, and nothing fires after it
+		level.fps.health = 1;
+		for (int burst = 0; burst < 10 && !GameConstants.isGameOver; burst++) {
+			level.gunEnemy.Fire ();
+			Host.Run (6);
+		}
+		Assert.Equal ("Game Over", Application.loadedLevelName);
+		Assert.Equal (0, level.fps.health);
 	}
 
 	[Fact]
