@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class EnemyWithBazzuka : Enemy {
 
-    private Component[] ar, at;
 	private Area area;
 	private FPS player;
 	public GameObject weapon;
@@ -83,15 +82,15 @@ public class EnemyWithBazzuka : Enemy {
 		
 		// Cached so HitMe can turn every child body non-kinematic for the limp fall and remove the
 		// sphere hit colliders, so the body takes no further hits.
-		ar = GetComponentsInChildren<Rigidbody>();
-        at = GetComponentsInChildren<SphereCollider>();
+		rigidbodies = GetComponentsInChildren<Rigidbody>();
+        sphereColliders = GetComponentsInChildren<SphereCollider>();
 
 
 		// Requires the selected weapon object to exist and carry FPS; if not, player stays null
 		// until SetPlayer is called.
 		player = weapon.GetComponent<FPS>();
-		for (int i = 0; i < ar.Length; i++)
-            ar[i].GetComponent<Rigidbody>().isKinematic = true;
+		for (int i = 0; i < rigidbodies.Length; i++)
+            rigidbodies[i].GetComponent<Rigidbody>().isKinematic = true;
 		enemyWeaponSpark.SetActive(false);
 
         // A timer made from the tagged Timer object; it only counts once Fire starts it.
@@ -180,14 +179,14 @@ public class EnemyWithBazzuka : Enemy {
             PlayerPrefs.Save();
 
 			player.SetTotalKills(GameConstants.totalKills);
-			int i = ar.Length;
+			int i = rigidbodies.Length;
 			while (--i >= 0) {
-	            ar[i].GetComponent<Rigidbody>().isKinematic = false;
+	            rigidbodies[i].GetComponent<Rigidbody>().isKinematic = false;
 	        }
 
-            for (int r = 0; r < at.Length; r++)
+            for (int r = 0; r < sphereColliders.Length; r++)
             {
-                Destroy(at[r]);
+                Destroy(sphereColliders[r]);
             }
 			
 			

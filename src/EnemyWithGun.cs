@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class EnemyWithGun : Enemy{
 
-    private Component[] components, colliders;
 	private Area area;
 	private FPS player;
 	public GameObject weapon;
@@ -80,14 +79,14 @@ public class EnemyWithGun : Enemy{
         
 		
 		// Kept as Component arrays, so each use calls GetComponent to get back the Rigidbody.
-		components = GetComponentsInChildren<Rigidbody>();
-        colliders = GetComponentsInChildren<SphereCollider>();
+		rigidbodies = GetComponentsInChildren<Rigidbody>();
+        sphereColliders = GetComponentsInChildren<SphereCollider>();
 
 
 		// If the selected weapon object lacks FPS, player is null until SetPlayer.
 		player = weapon.GetComponent<FPS>();
-		for (int i = 0; i < components.Length; i++)
-            components[i].GetComponent<Rigidbody>().isKinematic = true;
+		for (int i = 0; i < rigidbodies.Length; i++)
+            rigidbodies[i].GetComponent<Rigidbody>().isKinematic = true;
 		enemyWeaponSpark.SetActive(false);
 
         shootingTimer = CreateTimer(1);
@@ -170,14 +169,14 @@ public class EnemyWithGun : Enemy{
             PlayerPrefs.Save();
 
 			player.SetTotalKills(GameConstants.totalKills);
-			int i = components.Length;
+			int i = rigidbodies.Length;
 			while (--i >= 0) {
-	            components[i].GetComponent<Rigidbody>().isKinematic = false;
+	            rigidbodies[i].GetComponent<Rigidbody>().isKinematic = false;
 	        }
 
-            for (int r = 0; r < colliders.Length; r++)
+            for (int r = 0; r < sphereColliders.Length; r++)
             {
-                Destroy(colliders[r]);
+                Destroy(sphereColliders[r]);
             }
 			
 			
