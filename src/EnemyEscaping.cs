@@ -49,8 +49,8 @@ public class EnemyEscaping : MonoBehaviour
 		private Timer CreateTimer (float delay_)
 		{
 				var obj = (GameObject)Object.Instantiate (escape_Prefeb_Timer, Vector3.zero, Quaternion.identity);
-				var testTimer = (Timer)obj.GetComponent ("Timer");
-				testTimer.SetTimeDuration (delay_);
-				return testTimer;
+				var timer = (Timer)obj.GetComponent ("Timer");
+				timer.SetTimeDuration (delay_);
+				return timer;
 		}
 }

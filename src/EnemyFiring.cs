@@ -80,8 +80,8 @@ public class EnemyFiring : MonoBehaviour
 		private Timer CreateTimer (float delay_)
 		{
 				var obj = (GameObject)Object.Instantiate (prefab_timer, Vector3.zero, Quaternion.identity);
-				var testTimer = (Timer)obj.GetComponent ("Timer");
-				testTimer.SetTimeDuration (delay_);
-				return testTimer;
+				var timer = (Timer)obj.GetComponent ("Timer");
+				timer.SetTimeDuration (delay_);
+				return timer;
 		}
 }
