@@ -60,7 +60,7 @@ public class EnemyFiring : MonoBehaviour
 								if (selectedBullet > 4) {
 										// Looked up by weapon name at each hit, so the FPS must
 										// sit on the object with the selected weapon's name.
-										healthDec = GameObject.Find (GameConstants.SelectedWeaponName).gameObject.GetComponent<FPS> ();
+										healthDec = GameObject.Find (GameConstants.SelectedWeaponName).GetComponent<FPS> ();
 										if (GameConstants.isFireEnabled) {
 												healthDec.DoDamage ();
 										}

@@ -75,7 +75,7 @@ public class EnemyWithBazzuka : Enemy {
 		audio_helihit.rolloffMode = AudioRolloffMode.Linear;
 		
 		prefab_timer = GameObject.FindGameObjectWithTag("Timer");
-		weapon = GameObject.Find(GameConstants.SelectedWeaponName.ToString());
+		weapon = GameObject.Find(GameConstants.SelectedWeaponName);
 
         warningSign = transform.GetChild(0).FindChild("Sign").gameObject;
         
@@ -190,7 +190,7 @@ public class EnemyWithBazzuka : Enemy {
             }
 			
 			
-			enemyWeaponSpark.gameObject.SetActive(false);
+			enemyWeaponSpark.SetActive(false);
 			
 			transform.GetChild(0).GetComponent<Animation>().Stop();
 			shootingTimer.Stop();
@@ -219,7 +219,7 @@ public class EnemyWithBazzuka : Enemy {
                 shootingTimer.SetTimeDuration(Random.Range(8, 14));
             }
             shootingTimer.StartTimer();
-            fireRate = 0.1f;  // defaul fireRate
+            fireRate = 0.1f;  // default fireRate
         }
 	}
 	

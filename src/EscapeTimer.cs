@@ -16,7 +16,7 @@ public class EscapeTimer : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		ResumeTimer_Pref = GameObject.FindGameObjectWithTag("unscaletimer").gameObject;
+		ResumeTimer_Pref = GameObject.FindGameObjectWithTag("unscaletimer");
         ResumeTimeStarted = CreateTimer(startTimeDelay);
 
 	}

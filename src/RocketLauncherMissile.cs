@@ -97,7 +97,7 @@ public class RocketLauncherMissile : MonoBehaviour
 		foreach (Collider item in _colliders)
 		{
 			// Skips colliders whose objects were already destroyed.
-			if (!(bool)item)
+			if (!item)
 				continue;
 
 			if(item.GetComponent<Rigidbody>() && (item.GetComponent<Collider>() != null))

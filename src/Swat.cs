@@ -34,7 +34,7 @@ public class Swat : MonoBehaviour
 		
 		GetComponent<Animation> ().Stop();
 		
-		transform.GetComponent<AudioSource> ().GetComponent<AudioSource> ().Play ();
+		transform.GetComponent<AudioSource> ().Play ();
 
 		// The gun and body go non-kinematic so physics drops them, and the object is removed 2
 		// seconds later.
