@@ -85,7 +85,7 @@ public class Enemy : MonoBehaviour
 		// child order throughout.
 		deer = transform.GetChild (0);
 		timerPrefab = GameObject.FindGameObjectWithTag ("Timer");
-		weapon = GameObject.Find (GameConstants.SelectedWeaponName + "");
+		weapon = GameObject.Find (GameConstants.SelectedWeaponName);
 		rigidbodies = GetComponentsInChildren<Rigidbody> ();
 		sphereColliders = GetComponentsInChildren<SphereCollider> ();
 		for (int i = 0; i<rigidbodies.Length; i++) {
@@ -126,9 +126,9 @@ public class Enemy : MonoBehaviour
 				GameConstants.isSlowMotionBullet = false;
 				transform.GetChild (0).GetComponent<Animation> ().Stop ();
 				// Negating the x scale mirrors the model so run_death plays facing the other way.
-				transform.GetChild (0).localScale = new Vector3 (-1 * transform.GetChild (0).transform.localScale.x,
-					transform.GetChild (0).transform.localScale.y,
-					transform.GetChild (0).transform.localScale.z);
+				transform.GetChild (0).localScale = new Vector3 (-1 * transform.GetChild (0).localScale.x,
+					transform.GetChild (0).localScale.y,
+					transform.GetChild (0).localScale.z);
 				transform.GetChild (0).GetComponent<Animation> ().Play ("run_death");
 				animationName = "run_death";
 				isBulletHit = true;
@@ -311,8 +311,7 @@ public class Enemy : MonoBehaviour
 		}
 
 		if (isBulletHit) {
-			GameObject tr = transform.GetChild (0).gameObject;
-			tr.transform.position = new Vector3 (deadEnemyPos.x, deadEnemyPos.y, deadEnemyPos.z);
+			transform.GetChild (0).position = deadEnemyPos;
 		}
 	}
 
