@@ -132,13 +132,11 @@ public class Enemy : MonoBehaviour
 				transform.GetChild (0).GetComponent<Animation> ().Play ("run_death");
 				animationName = "run_death";
 				isBulletHit = true;
-				// wasHeadShot is reset only inside this branch, so after a headshot on a running
-				// enemy the flag stays set.
 				if (!GameConstants.wasHeadShot) {
 					GameObject r = transform.GetChild (0).FindChild ("RedDeer").gameObject;
 					r.transform.GetComponent<Renderer>().material.mainTexture = (Texture)Resources.Load ("Images/deerwounded", typeof(Texture));
-					GameConstants.wasHeadShot = false;
 				}
+				GameConstants.wasHeadShot = false;
 			} else {
 				GameConstants.isSlowMotionBullet = false;
 				isBulletHit = true;
@@ -221,10 +219,8 @@ public class Enemy : MonoBehaviour
 
 	void Update ()
 	{
-		// GameObject.Find returns the first "enemyhealth" in the scene, which may belong to
-		// another enemy, so only that one bar turns toward the player.
-		if (GameObject.Find ("enemyhealth") != null) {
-			GameObject.Find ("enemyhealth").transform.LookAt (target_fps);
+		if (transform.Find ("enemyhealth") != null) {
+			transform.Find ("enemyhealth").LookAt (target_fps);
 		}
 		// AI runs only while the enemy is alive and play is active: not paused, not over, firing
 		// enabled and no objective on screen.

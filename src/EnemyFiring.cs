@@ -52,7 +52,7 @@ public class EnemyFiring : MonoBehaviour
 						prefab_fireEffect.transform.LookAt (enemyScript.target_fps);
 						prefab_fireEffect.SetActive (true);
 						fireAudio.transform.GetComponent<AudioSource> ().Play ();
-						if (toggleCount >= totalBulletToFire) {
+						if (toggleCount >= totalBulletToFire - 1) {
 								FiringTime.Stop ();
 								// The int Range runs from 3 to 7, and values 5 to 7 hit, so each
 								// burst hits 3 times in 5.

@@ -132,11 +132,11 @@ public class JobTests
 				flashes.Add (Time.time);
 			}
 		}
-		// a one-frame flash a shot after StartBeginTime; FireTimeDelay apart, four shots a burst
+		// a one-frame flash a shot after StartBeginTime; FireTimeDelay apart, three shots a burst
 		// (totalBulletToFire 3), then the next burst after StartTimeDelay
 		Assert.InRange (flashes [0], 2.2f, 2.3f);
-		Assert.Equal (new [] { 0.2f, 0.2f, 0.2f, 0.7f }, flashes.Take (4).Zip (flashes.Skip (1), (a, b) => (float)System.Math.Round (b - a, 1)));
-		int bursts = flashes.Count / 4, hits = 1000 - level.fps.health;
+		Assert.Equal (new [] { 0.2f, 0.2f, 0.7f }, flashes.Take (3).Zip (flashes.Skip (1), (a, b) => (float)System.Math.Round (b - a, 1)));
+		int bursts = flashes.Count / 3, hits = 1000 - level.fps.health;
 		Assert.InRange (hits, bursts * 4 / 10, bursts * 8 / 10);
 
 		level.enemy.isHit = true;

@@ -72,6 +72,13 @@ public class RuleTests
 		Assert.Equal (0, level.enemy.GetHealth ());
 		Assert.Equal (0, bar.localScale.x);
 		Assert.False (bar.parent.gameObject.activeSelf);
+		// a headshot on a running enemy is over once it dies; the next body hit takes kill power
+		level.enemy.animationName = "Run Loop";
+		level.enemy.HitMe ();
+		level.nextEnemy.gameObject.SetActive (true);
+		Host.Frame ();
+		level.nextEnemy.decreaseHealth ();
+		Assert.Equal (4, level.nextEnemy.GetHealth ());
 	}
 
 	[Fact]
